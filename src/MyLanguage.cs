@@ -807,7 +807,7 @@ namespace LanguageTool
 
             strtxt += "\r\n\r\nHow to create a new language file: ";
             strtxt += "\r\n" + " 1.Assume that you want to create ABC language string file for recorder.";
-            strtxt += "\r\n" + " 2.Please copy from the existing file 'English.txt' to a new file 'ABC.lng'.";
+            strtxt += "\r\n" + " 2.Please copy from the existing file 'English.txt' to a new file 'ABC.txt'.";
             strtxt += "\r\n" + " 3.Open the file 'ABC.txt' with a plain text editor.";
             strtxt += "\r\n" + " 4.Translate all the strings reside on the right side of 'String=' from English into ABC language.";
             strtxt += "\r\n" + " 5.If there is any string like 'Width=|--~--|' in the next line of the string you are to translate, it means your ABC language string length is limited by the width of '|--~--|'!";
