@@ -820,6 +820,7 @@ namespace LanguageTool
             IniFile iF = new IniFile(strFile);
             iF.WriteText(strtxt);
             iF.UpdateFile();
+            iF.CloseFile();
         }
     }
 }

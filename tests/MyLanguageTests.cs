@@ -141,6 +141,8 @@ namespace LanguageTool.Tests
             string guide = Path.Combine(m_Root, "guide");
             Directory.CreateDirectory(guide);
             lang.SaveReadMeFile(guide, "Recorder X");
+            // The file is released: it opens with no sharing at all.
+            using (new FileStream(Path.Combine(guide, "Description.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
             string[] lines = Lines(Path.Combine(guide, "Description.txt"));
             Assert.Equal("Please follow the steps below for maintaining languages:", lines[0]);
             Assert.Contains("How to update language files of Recorder X:", lines);
