@@ -25,9 +25,7 @@ namespace LanguageTool.Tests
 
         static string[] Lines(string file)
         {
-            using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader reader = new StreamReader(fs))
-                return reader.ReadToEnd().Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            return File.ReadAllText(file).Split(new string[] { "\r\n" }, StringSplitOptions.None);
         }
 
         static int IndexOf(MyLanguage lang, string name)
