@@ -681,9 +681,7 @@ namespace LanguageTool
         {
             if (terms == null)
                 return;
-            string section = "String";
             string preSec = "";
-            string hideName = "Hide";
             string name;
             string defaultVal;
             string hideValue;
@@ -697,21 +695,19 @@ namespace LanguageTool
                 // the first insertion.
                 index = count - i - 1;
                 name = terms[index, 0];
-                section = "String";
                 defaultVal = terms[index, 1];
                 hideValue = terms[index, 2];
                 if (!iniFile.IsSecExists(name))
                 {
-                    iniFile.InsertSection(name, section, defaultVal, preSec);
+                    iniFile.InsertSection(name, "String", defaultVal, preSec);
                     // preSec moves only when a section was actually inserted. Terms that already
                     // exist do not become anchors.
                     preSec = name;
                 }
-                section = hideName;
                 // Only rows whose third column is non-empty get a "Hide" key. It is written once
                 // and never replaced, so an edited Hide value survives refreshes.
-                if (hideValue != "" && !iniFile.IsKeyExists(name, section))
-                    iniFile.WriteString(name, section, hideValue);
+                if (hideValue != "" && !iniFile.IsKeyExists(name, "Hide"))
+                    iniFile.WriteString(name, "Hide", hideValue);
             }
 
         }
