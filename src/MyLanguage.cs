@@ -580,8 +580,7 @@ namespace LanguageTool
                 {
                     // English.txt is refreshed a second time here, but SaveLangFile skips it when
                     // its version is already current and the path has no "Debug".
-                    path = @"\" + m_List[index] + ".txt";
-                    SaveLangFile(m_Path + path);
+                    SaveLangFile(m_Path + @"\" + m_List[index] + ".txt");
                 }
             }
         }
@@ -785,7 +784,7 @@ namespace LanguageTool
                     aAddlang.Add(name);
             }
 
-            LangList.AddRange(aAddlang.ToArray());
+            LangList.AddRange(aAddlang);
         }
 
          /// <summary>
